@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using System.Collections;
+using System.Globalization;
+using System.Windows.Forms;
+
+namespace AlreRa.SOLLAZAProject
+{
+	internal class DemographicsFile
+	{
+		private string strFile = String.Empty;
+		private Hashtable hashIndices = new Hashtable();
+
+		public DemographicsFile(string strFile)
+		{
+			// A missing file leaves the table empty, so every lookup returns null.
+			if (File.Exists(strFile))
+			{
+				this.strFile = strFile;
+
+				Read();
+			}
+		}
+
+		void Read()
+		{
+			StreamReader reader = new StreamReader(strFile, true);
+            // The field separator is the current culture's digit grouping separator, so the same
+            // file splits differently on machines with other regional settings.
+            string strSeparator = NumberFormatInfo.CurrentInfo.NumberGroupSeparator;
+
+			while (reader.Peek() != -1)
+			{
+				string strLine = reader.ReadLine().Trim();
+
+				if (strLine.Length > 0)
+				{
+					string strLine2 = strLine;
+					string[] astrParsed = strLine2.Split(strSeparator[0]);
+
+					if (astrParsed.Length >= 2)
+					{
+						int iRespondent = Convert.ToInt32(astrParsed[0]);
+						double[] adValues = new double[astrParsed.Length - 1];
+
+						for (int i=0; i<adValues.Length; i++)
+						{
+							adValues[i] = Convert.ToDouble(astrParsed[i + 1]);
+						}
+					
+						// A respondent listed twice keeps only the values from its last line.
+						hashIndices[iRespondent] = adValues;
+					}
+				}
+			}
+
+			reader.Close();
+		}
+
+		public double[]	this[int iResp]
+		{
+			get
+			{
+				object objIndices = hashIndices[iResp];
+
+				return objIndices == null ? null : (double[])objIndices;
+			}
+		}
+	}
+}
