@@ -199,7 +199,7 @@ namespace AlreRa.SOLLAZAProject
     /// This is a <see cref="System.String"/> which represents a messages related to the calibration.
     /// </param>
     public bool Calibrate(string strDataFile, string strHbu, string strOutput,
-      bool bGenerateDefaultConcepts, IProgressMeter IProgress, ref string strResults)
+      bool bGenerateDefaultConcepts, ZallaDex.IProgressMeter IProgress, ref string strResults)
     {
       strResults = "Utility Calibration\n=====================================================";
       strResults += string.Format("\nUtility file:  {0}", strHbu);

@@ -144,7 +144,7 @@ namespace AlreRa.SOLLAZAProject
         objFileAca.GetAttribute(i, ref strName, ref astrAttributes);
 
         // The order file doesn't currently store an order so NONE will do for now.
-        Attribute oAtt = new Attribute(strName, AttributeCodingMethod.User, AttributeRankOrder.None);
+        Attribute oAtt = new Attribute(strName, AttributeCodingMethod.UserSpecified, AttributeRankOrder.None);
         for (int j = 0; j < astrAttributes.Length; j++)
           oAtt.AddLevel(new AttributeLevel(astrAttributes[j], j + 1));
         aoAttributes.Add(oAtt);

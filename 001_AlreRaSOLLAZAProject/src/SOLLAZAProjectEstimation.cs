@@ -22,7 +22,7 @@ namespace AlreRa.SOLLAZAProject
 		/// <summary>
 		/// Estimates the project with graphics.
 		/// </summary>
-        public static bool EstimateProject(string strProject, ZallaDex.IRequireUnlock IUnlock, ZallaDex.IUserID IUserID, CoUtilGraphLib.IUtilityGraph2 IUtilGraph, IntPtr ipParentWindowHandle, ZallaDex.IStatus IStatus, ZallaDex.IInterfaceFeedback ICallback, ZallaDex.IApplicationSettings IAppSettings)
+        public static bool EstimateProject(string strProject, ZallaDex.IRequireUnlock IUnlock, ZallaDex.IUserID IUserID, CoUtilGraphLib.IUtilityGraph2 IUtilGraph, IntPtr ipParentWindowHandle, ZallaDex.IStatus IStatus, SSI.Application.IInterfaceRequest ICallback, ZallaDex.IApplicationSettings IAppSettings)
 		{
 			return SOLLAZAProject.Estimate(strProject, IUnlock, IUserID, false, IUtilGraph, ipParentWindowHandle, IStatus, ICallback, IAppSettings);
 		}

@@ -15,7 +15,7 @@ namespace AlreRa.SOLLAZAProject
 
     #region Methods
     public static IACAHBProject CreateProject(string[] astrFiles,
-      bool bAddBakExtensions, IProgressMeter IProgress)
+      bool bAddBakExtensions, ZallaDex.IProgressMeter IProgress)
     {
       // Thin pass-through so callers outside this namespace can create or open projects without
       // reaching SOLLAZAProject directly.

@@ -341,6 +341,7 @@ namespace AlreRa.ZallaDex
 		}
 
 		bool ShouldWriteExt(string strExt);
+		void SetFileOption(string strExt, bool bInclude);
 	}
 
 	public interface IProgressMeter
