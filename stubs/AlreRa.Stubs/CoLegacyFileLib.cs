@@ -1,43 +1,56 @@
 // Stand-in for the COM library CoLegacyFileLib, which can't be had: readers and writers of the
 // legacy study files in a plain text format of our own. The README documents the formats too.
 //
-// Every format is line based. Tokens are separated by blanks; numbers use the invariant culture
-// ('.' for decimals); blank lines and lines that start with '#' are skipped. In the files,
-// attributes and levels are numbered from 1; the readers hand them on numbered from 0.
+// Every format is line based. A line starts with its lower-case keyword; tokens are separated by
+// blanks (spaces or tabs); numbers use the invariant culture ('.' for decimals); blank lines and
+// lines whose first non-blank character is '#' are skipped. A label is the rest of its line after
+// the keyword, without surrounding blanks. In the files, attributes and levels are numbered from 1;
+// the readers hand them on numbered from 0. A line that breaks its format (an unknown or misplaced
+// keyword, too few or too many values, a value that is no number or out of range) throws an
+// Exception naming the file and the line; a missing file throws FileNotFoundException.
 //
 // .aca  attributes and their level labels
-//   attribute <label to end of line>
-//   level <label to end of line>            (levels belong to the attribute above them)
+//   attribute <label>
+//   level <label>                 (levels belong to the attribute above them)
 //
-// .acd  respondent data
-//   attributes <count>
-//   attribute <levels> <value 1> ... <value n>   (one line per attribute: its number of levels,
-//                                                 then each level's value as coded in the data)
+// .acd  respondent data: the header, then the respondents
+//   attributes <count>            the first line; count 1 or more
+//   attribute <levels> <value 1> ... <value n>   (one line per attribute, right after: its number of
+//                                                 levels, 1 or more, then each level's value as coded
+//                                                 in the data)
 //   respondent <number> <auto holds> <auto hold atts> <allocated points> <unallocated points>
-//              <adjusted r-squared> <dav7>        (starts a respondent; the lines below belong to it)
+//              <adjusted r-squared> <dav7>        (starts a respondent; the lines below it, up to the
+//                                                 next respondent line, belong to it; the first three
+//                                                 are whole numbers)
 //   ratings <rating> ...          one rating for each level of every attribute, in order; 0: not rated
 //   importances <importance> ...  one for each attribute; 0: not asked
 //   unacceptable <att> <level> ...               levels the respondent called unacceptable
+//                                 (ratings, importances and unacceptable: at most once per respondent)
 //   pair <response> <n> <att> <level> ... <m> <att> <level> ...
 //                                 a graded pair: the left concept's n attribute/level items, the
-//                                 right concept's m items; response 1 (strongly prefers the left)
-//                                 to 9 (strongly prefers the right), 5 indifferent
+//                                 right concept's m items (n, m 1 or more); response 1 (strongly
+//                                 prefers the left) to 9 (strongly prefers the right), 5 indifferent
 //   calibration <level score> <utility> <holistic rank> <n> <att> <level> ...
-//                                 a calibration concept; the holistic rank is a likelihood 0 to 100
+//                                 a calibration concept of n items (1 or more); the holistic rank is a
+//                                 likelihood 0 to 100
 //
 // .ord  attributes whose part-worths are constrained
-//   constrain <att> ...
+//   constrain <att> ...           any number of lines; their attributes in order
 //
 // .qal  respondent filters
-//   filter <variable> <operator> <value>    operator: = > <; the variable numbers the values of a
-//                                           demographics line from 1
+//   filter <variable> <operator> <value>    operator: = > <; the variable (1 or more) numbers the
+//                                           values of a demographics line from 1; passed on as is
 //
-// .hbu  part-worth utilities
-//   attributes <count> <none option 0|1> <min groups> <max groups>
-//   attribute <levels> <coding>             coding: partworth, linear, userspecified or excluded
-//   interactions <count> <value> ...
-//   label <label to end of line>            one per utility column
+// .hbu  part-worth utilities, lines in this order; written in ASCII, doubles in the round-trip ("R")
+//       format
+//   attributes <count> <none option 0|1> <min groups> <max groups>   the first line; count 1 or more
+//   attribute <levels> <coding>             one per attribute; coding: partworth, linear,
+//                                           userspecified or excluded
+//   interactions <count> <value> ...        whole numbers
+//   label <label>                           one per utility column (any number)
 //   respondent <number> <flag 0|1> <fit> <duration> <merged count> <merged> ... <utility> ...
+//                                           one line per respondent: the utilities are the values
+//                                           after the merged variables
 using System;
 
 namespace CoLegacyFileLib

@@ -1,5 +1,6 @@
 // Stand-in for the COM library CoUtilGraphLib, the estimation graph. The graph is a renderer, which
-// is not rebuilt: this stand-in keeps the points it is given and draws nothing.
+// is not rebuilt: this stand-in keeps the series labels and the last point it is given, draws
+// nothing and never throws.
 using System;
 
 namespace CoUtilGraphLib
@@ -13,19 +14,23 @@ namespace CoUtilGraphLib
 
 	public class UtilityGraphClass : IUtilityGraph2
 	{
+		private string[] astrLabels;
+		private int iLastIteration;
+		private double[] adLastValues;
+
 		public void Initialize(IntPtr ipParentWindow, string strTitle, ref string[] astrSeriesLabels)
 		{
-			throw new NotImplementedException();
+			astrLabels = astrSeriesLabels == null ? null : (string[])astrSeriesLabels.Clone();
 		}
 
 		public void AddPoint(int iIteration, ref double[] adValues)
 		{
-			throw new NotImplementedException();
+			iLastIteration = iIteration;
+			adLastValues = adValues == null ? null : (double[])adValues.Clone();
 		}
 
 		public void Close()
 		{
-			throw new NotImplementedException();
 		}
 	}
 }
