@@ -428,7 +428,8 @@ namespace AlreRa.SOLLAZAProject
 					if (iRespondents > 0)
 						builder.AppendFormat(" (per respondent: min {0}, mean {1:F2}, max {2})", iMinPairs, (double)iPairs / iRespondents, iMaxPairs);
 					builder.AppendFormat("\nRespondents with priors: {0}\n", iWithPriors);
-					builder.AppendFormat("Calibration concepts: {0} ({1} respondents have them)\n", iCalibs, iWithCalibs);
+					builder.AppendFormat("Calibration concepts: {0}\n", iCalibs);
+					builder.AppendFormat("Respondents with calibration concepts: {0}\n", iWithCalibs);
 				});
 			}
 			catch (Exception ex)
