@@ -29,7 +29,7 @@ namespace AlreRa.SOLLAZAProject
 				if (IStatus != null)
 				{
 					IStatus.PopAllStatusMessages();
-					IStatus.PushStatusMessage("Estimation failed.");
+					IStatus.PushStatusMessage("Estimation failed: " + ex.Message);
 				}
 				if (ICallback != null)
 					ICallback.Request("Estimation failed: " + ex.Message, "Estimation", MessageBoxButtons.OK, MessageBoxIcon.Error);
