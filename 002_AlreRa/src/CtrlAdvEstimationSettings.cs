@@ -2,9 +2,10 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using AlreRa.SOLLAZAProject;
-using BRASATEC.Application;
-using BRASATEC.Data;
-using BRASATEC.Forms;
+using SSI.Application;
+using SSI.Data;
+using SSI.Forms;
+using AlreRa.ZallaDex;
 
 namespace AlreRa
 {

@@ -2,9 +2,10 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using BRASATEC.Application;
-using BRASATEC.Data;
-using BRASATEC.Forms;
+using SSI.Application;
+using SSI.Data;
+using SSI.Forms;
+using AlreRa.ZallaDex;
 
 
 using AlreRa.SOLLAZAProject;
@@ -130,7 +131,7 @@ namespace AlreRa
             this.btConstraints = new System.Windows.Forms.Button();
             this.groupBoxDefaults = new System.Windows.Forms.GroupBox();
             this.btRestoreDefaults = new System.Windows.Forms.Button();
-            this.numericTextBoxExtender = new BRASATEC.Forms.NumericTextBoxExtender(this.components);
+            this.numericTextBoxExtender = new SSI.Forms.NumericTextBoxExtender(this.components);
             this.groupBoxIterationSettings.SuspendLayout();
             this.groupBoxDataSettings.SuspendLayout();
             this.groupBoxDefaults.SuspendLayout();

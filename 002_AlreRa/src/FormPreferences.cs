@@ -9,6 +9,7 @@ using SSI.Forms;
 using SSI.Forms.Controls;
 using SSI.Application;
 using SSI.Application.ExtensionMethods;
+using AlreRa.ZallaDex;
 
 namespace AlreRa
 {
@@ -117,22 +118,22 @@ namespace AlreRa
         /// The designer checks neither radio button. So if the setter gets a value other than these
         /// two, both stay unchecked and the getter reports Normal.
         /// </summary>
-        private SSI.Analysis.HB.GraphData GraphData 
+        private ZallaDex.GraphData GraphData 
         { 
             get 
             {
                 if (rdGraphNormal.Checked) 
-                    return SSI.Analysis.HB.GraphData.Normal;
+                    return ZallaDex.GraphData.Normal;
                 if (rdGraphExpAverages.Checked) 
-                    return SSI.Analysis.HB.GraphData.ExponentialMovingAverage;
+                    return ZallaDex.GraphData.ExponentialAverages;
                 // Should not get here
-                return SSI.Analysis.HB.GraphData.Normal;
+                return ZallaDex.GraphData.Normal;
             } 
             set 
             {
-                if (value == SSI.Analysis.HB.GraphData.Normal) 
+                if (value == ZallaDex.GraphData.Normal) 
                     rdGraphNormal.Checked = true;
-                else if (value == SSI.Analysis.HB.GraphData.ExponentialMovingAverage) 
+                else if (value == ZallaDex.GraphData.ExponentialAverages) 
                     rdGraphExpAverages.Checked = true;
             }
         }
@@ -542,14 +543,14 @@ namespace AlreRa
 
             // AppSettings must implement IOptionalFiles. Otherwise ao is null and the next call
             // throws.
-            var ao = SOLLAZAApplication.AppSettings as SSI.Application.IOptionalFiles;
+            var ao = SOLLAZAApplication.AppSettings as ZallaDex.IOptionalFiles;
 
-            HBU = ao.GetFileOption("HBU");
-            CSV = ao.GetFileOption("CSV");
-            HBV = ao.GetFileOption("HBV");
-            COV = ao.GetFileOption("COV");
-            LOG = ao.GetFileOption("LOG");
-            RES = ao.GetFileOption("RES");
+            HBU = ao.ShouldWriteExt("HBU");
+            CSV = ao.ShouldWriteExt("CSV");
+            HBV = ao.ShouldWriteExt("HBV");
+            COV = ao.ShouldWriteExt("COV");
+            LOG = ao.ShouldWriteExt("LOG");
+            RES = ao.ShouldWriteExt("RES");
 
             pickLocale.CurrentCulture = SOLLAZAApplication.AppSettings.CurrentCulture;
 
@@ -594,7 +595,7 @@ namespace AlreRa
 			SOLLAZAApplication.AppSettings.DataEditorFont = DataEditorFont;
 
 			// Same requirement as in Load: AppSettings must implement IOptionalFiles.
-			var ao = SOLLAZAApplication.AppSettings as SSI.Application.IOptionalFiles;
+			var ao = SOLLAZAApplication.AppSettings as ZallaDex.IOptionalFiles;
 			ao.SetFileOption("HBU", HBU);
 			ao.SetFileOption("CSV", CSV);
             ao.SetFileOption("HBV", HBV);

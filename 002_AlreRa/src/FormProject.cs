@@ -6,13 +6,15 @@ using System.Text;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
-using BRASATEC.Data.Conjoint;
-using BRASATEC.Application;
-using BRASATEC.Application.Licensing;
-using BRASATEC.Forms;
-using BRASATEC.Forms.Controls;
+using SSI.Data.Conjoint;
+using SSI.Application;
+using SSI.Application.Licensing;
+using SSI.Forms;
+using SSI.Forms.Controls;
 
 using CoUtilGraphLib;
+using AlreRa.ZallaDex;
+using AlreRa.SOLLAZAProject;
 
 using ZallaDex = AlreRa.ZallaDex;
 using SOLLAZAProject = AlreRa.SOLLAZAProject;
@@ -90,7 +92,7 @@ namespace AlreRa
 		private System.Windows.Forms.Label lblUserSpecifiedAtt;
 		private System.Windows.Forms.TabPage tabPageEstimationSettings;
 		private System.Windows.Forms.TabPage tabPageAdvEstimationSettings;
-      private BRASATEC.Forms.FileNameTextBoxExtender fileNameTextBoxExtender;
+      private ZallaDex.FileNameTextBoxExtender fileNameTextBoxExtender;
       private System.Windows.Forms.GroupBox groupBoxNotes;
       private System.Windows.Forms.GroupBox groupBoxEstimation;
       private System.Windows.Forms.Button btEstimate;
@@ -125,11 +127,6 @@ namespace AlreRa
 		private bool bEventOccurred = true;
 		private System.ComponentModel.IContainer components;
 
-		/// <summary>
-		/// A second argument of 0 disables the window and nonzero enables it.
-		/// </summary>
-		[DllImport("user32.dll")]
-		private static extern int EnableWindow(IntPtr hWnd, int bEnable);
 		#endregion
 
 		#region Properties
@@ -157,7 +154,7 @@ namespace AlreRa
          this.tabcontrolProject = new System.Windows.Forms.TabControl();
          this.tabPageHome = new System.Windows.Forms.TabPage();
          this.groupBoxEstimation = new System.Windows.Forms.GroupBox();
-         this.viewErrors = new BRASATEC.Forms.Controls.ErrorChecklistView();
+         this.viewErrors = new SSI.Forms.Controls.ErrorChecklistView();
          this.lblEstimationSummary = new System.Windows.Forms.Label();
          this.btEstimate = new System.Windows.Forms.Button();
          this.groupBoxNotes = new System.Windows.Forms.GroupBox();
@@ -219,9 +216,9 @@ namespace AlreRa
          this.menuItemAnalysisEstimate = new System.Windows.Forms.MenuItem();
          this.menuItemTools = new System.Windows.Forms.MenuItem();
          this.menuItemToolsCalibrate = new System.Windows.Forms.MenuItem();
-         this.statusProject = new BRASATEC.Forms.Controls.StatusStripEx();
+         this.statusProject = new SSI.Forms.Controls.StatusStripEx();
          this.timerUpdate = new System.Windows.Forms.Timer(this.components);
-         this.fileNameTextBoxExtender = new BRASATEC.Forms.FileNameTextBoxExtender(this.components);
+         this.fileNameTextBoxExtender = new ZallaDex.FileNameTextBoxExtender(this.components);
          this.timerQueryError = new System.Windows.Forms.Timer(this.components);
          this.tabcontrolProject.SuspendLayout();
          this.tabPageHome.SuspendLayout();
@@ -1082,7 +1079,7 @@ namespace AlreRa
       }
       public int Request(string strText, string strCaption, params string[] astrChoiceOptions)
       {
-         BRASATEC.Forms.ChoiceForm formChoice= new BRASATEC.Forms.ChoiceForm();
+         SSI.Forms.ChoiceForm formChoice= new SSI.Forms.ChoiceForm();
 
          formChoice.Caption = strCaption;
          formChoice.Description = strText;
@@ -1112,8 +1109,8 @@ namespace AlreRa
 					if(this.IProject != null)
 					{
 						this.statusProject.SetMessage("Checking for errors, please wait...");
-						BRASATEC.Application.ErrorQueryList errorList = new BRASATEC.Application.ErrorQueryList(this.IProject.QueryErrors(null));
-						bool bHasEstimationErrors = (errorList.Where(x => x.Type == BRASATEC.Application.ErrorQueryType.Error).Count() > 0);
+						SSI.Application.ErrorQueryList errorList = new SSI.Application.ErrorQueryList(this.IProject.QueryErrors(null));
+						bool bHasEstimationErrors = (errorList.Where(x => x.Type == QueryErrorInfo.ErrorType.Error).Count() > 0);
 						
 						// The selected row index is read before ErrorList is replaced, because the
 						// assignment rebuilds the items. It is put back only if that index still
@@ -1185,13 +1182,13 @@ namespace AlreRa
 			}
 
 			this.Cursor = Cursors.WaitCursor;
-			// Disables the MDI parent while EstimateProject runs on this thread, and re-enables it
+			// Disables the MDI parent while Estimate runs on this thread, and re-enables it
 			// afterwards. This needs MdiParent to be non-null.
-			EnableWindow(this.MdiParent.Handle, 0);
+			this.MdiParent.Enabled = false;
          
-			AlreRa.SOLLAZAProject.SOLLAZAProject.EstimateProject(
+			AlreRa.SOLLAZAProject.SOLLAZAProject.Estimate(
 				this.IProject.GetProjectFileName(),
-				new SOLLAZAProjectLock() as BRASATEC.Application.Licensing.IRequireUnlock,
+				new SOLLAZAProjectLock() as ZallaDex.IRequireUnlock,
 				AlreRa.SOLLAZAApplication.LicenseInfo,
 				false,
 				new CoUtilGraphLib.UtilityGraphClass() as IUtilityGraph2,
@@ -1200,7 +1197,7 @@ namespace AlreRa
 				this as IInterfaceRequest,
 				AlreRa.SOLLAZAApplication.AppSettings as IApplicationSettings);
 				
-			EnableWindow(this.MdiParent.Handle, 1);
+			this.MdiParent.Enabled = true;
 			this.Cursor = Cursors.Default;
       }
 
@@ -1344,7 +1341,7 @@ namespace AlreRa
       private void menuItemAddAttribute_Click(object sender, System.EventArgs e)
       {
          // The default label numbers from the current row count. Example: 3 rows give
-         // "Attribute4". New attributes always start as PartWorth, HighIsBest.
+         // "Attribute4". New attributes always start as PartWorth, WorstToBest.
          string strAttLabel = 
             string.Format("Attribute{0}",
             listViewAttributes.Items.Count + 1);
@@ -1352,7 +1349,7 @@ namespace AlreRa
          bIsDirty |= IProject.AddAttribute(
             strAttLabel,
             AttributeCodingMethod.PartWorth,
-				AttributeRankOrder.HighIsBest);
+				AttributeRankOrder.WorstToBest);
 			bEventOccurred = true;
 
 			listViewAttributes.Items.Add(

@@ -13,7 +13,7 @@ namespace AlreRa
     /// <summary>
     /// Summary description for FormUtilityCalibrate.
     /// </summary>
-    public class FormUtilityCalibrate : System.Windows.Forms.Form, IProgressMeter
+    public class FormUtilityCalibrate : System.Windows.Forms.Form, ZallaDex.IProgressMeter
     {
 		private System.Windows.Forms.Label lblDesc1;
 		private System.Windows.Forms.Label lblDesc2;
@@ -22,7 +22,7 @@ namespace AlreRa
 		private System.Windows.Forms.GroupBox groupBoxHBU;
 		private System.Windows.Forms.Button btBrowseHbu;
 		private System.Windows.Forms.TextBox textBoxHbu;
-		private SSI.Forms.FileNameTextBoxExtender fileNameTextBoxExtender;
+		private ZallaDex.FileNameTextBoxExtender fileNameTextBoxExtender;
 		private System.Windows.Forms.StatusBar statusBar;
 		private System.Windows.Forms.StatusBarPanel sbpanelText;
 		private ZallaDex.StatusBarProgressPanel sbpanelProgress;
@@ -64,7 +64,7 @@ namespace AlreRa
 			this.textBoxHbu = new System.Windows.Forms.TextBox();
 			this.btCalibrate = new System.Windows.Forms.Button();
 			this.btCancel = new System.Windows.Forms.Button();
-			this.fileNameTextBoxExtender = new SSI.Forms.FileNameTextBoxExtender(this.components);
+			this.fileNameTextBoxExtender = new ZallaDex.FileNameTextBoxExtender(this.components);
 			this.statusBar = new System.Windows.Forms.StatusBar();
 			this.sbpanelProgress = new AlreRa.ZallaDex.StatusBarProgressPanel();
 			this.sbpanelText = new System.Windows.Forms.StatusBarPanel();

@@ -1,5 +1,5 @@
 using SSI.Application;
-using SSI.Analysis.HB;
+using AlreRa.ZallaDex;
 using System.Drawing;
 
 namespace AlreRa 
