@@ -123,7 +123,7 @@ namespace AlreRa
 			// 
 			// FormMain
 			// 
-			this.ClientSize = new System.Drawing.Size(800, 560);
+			this.ClientSize = new System.Drawing.Size(1000, 720);
 			this.IsMdiContainer = true;
 			this.Menu = this.menuMain;
 			this.Name = "FormMain";
