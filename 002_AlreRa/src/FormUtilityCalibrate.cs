@@ -275,6 +275,7 @@ namespace AlreRa
 			else
 			{
 				// show the report
+				this.Enabled = true; // Mono ignores Close on a disabled form
 				this.Close();
 				// The report is created after Close and relies on frmMdiParent having been set
 				// beforehand.
