@@ -272,26 +272,30 @@ namespace AlreRa
 
 		private void menuItemFileNew_Click(object sender, EventArgs e)
 		{
-			OpenFileDialog dlgOpen = new OpenFileDialog();
-			dlgOpen.Filter = SOLLAZAProjectInfo.DataFileFilter;
-			dlgOpen.Title = "New Project: choose the respondent data file";
-			if(SOLLAZAApplication.AppSettings.ProjectFolder.Length > 0)
-				dlgOpen.InitialDirectory = SOLLAZAApplication.AppSettings.ProjectFolder;
-			dlgOpen.RestoreDirectory = true;
-			if(dlgOpen.ShowDialog(this) == DialogResult.OK)
-				NewProject(dlgOpen.FileName);
+			string strFile = AskForFile(SOLLAZAProjectInfo.DataFileFilter, "New Project: choose the respondent data file");
+			if(strFile != null)
+				NewProject(strFile);
 		}
 
 		private void menuItemFileOpen_Click(object sender, EventArgs e)
 		{
+			string strFile = AskForFile(SOLLAZAProjectInfo.FileFilter, "Open Project");
+			if(strFile != null)
+				OpenProject(strFile);
+		}
+
+		/// <summary>
+		/// The file the user picks, starting in the project folder when one is set; null when cancelled.
+		/// </summary>
+		private string AskForFile(string strFilter, string strTitle)
+		{
 			OpenFileDialog dlgOpen = new OpenFileDialog();
-			dlgOpen.Filter = SOLLAZAProjectInfo.FileFilter;
-			dlgOpen.Title = "Open Project";
+			dlgOpen.Filter = strFilter;
+			dlgOpen.Title = strTitle;
 			if(SOLLAZAApplication.AppSettings.ProjectFolder.Length > 0)
 				dlgOpen.InitialDirectory = SOLLAZAApplication.AppSettings.ProjectFolder;
 			dlgOpen.RestoreDirectory = true;
-			if(dlgOpen.ShowDialog(this) == DialogResult.OK)
-				OpenProject(dlgOpen.FileName);
+			return dlgOpen.ShowDialog(this) == DialogResult.OK ? dlgOpen.FileName : null;
 		}
 
 		/// <summary>
