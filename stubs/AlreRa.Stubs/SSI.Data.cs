@@ -1,4 +1,4 @@
-// Stand-in for the framework's SSI.Data, SSI.Data.IO and SSI.Data.Conjoint, which can't be had.
+// Stand-in for the framework's SSI.Data and SSI.Data.Conjoint, which can't be had.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
