@@ -323,14 +323,14 @@ namespace AlreRa.SOLLAZAProject
 			CultureInfo culture = (IAppSettings == null ? null : IAppSettings.CurrentCulture) ?? CultureInfo.InvariantCulture;
 			IOptionalFiles IFiles = IAppSettings as IOptionalFiles;
 			Func<string, bool> ShouldWrite = strExt => IFiles == null ? strExt == "hbu" : IFiles.ShouldWriteExt(strExt);
-			// Sizes are {data file, current betas, cumulative betas} in KB; the data file's is not
+			// Sizes are {data file, current betas, cumulative betas} in MB; the data file's is not
 			// used, as the .acd stand-in reads the data file itself.
 			int iResBuffer = 0, iDraBuffer = 0;
 			IMemoryManagement IMemory = IAppSettings as IMemoryManagement;
 			if (IMemory != null && IMemory.MemoryScheme == MemoryManagementScheme.Manual)
 			{
-				iResBuffer = IMemory.Sizes[1] * 1024;
-				iDraBuffer = IMemory.Sizes[2] * 1024;
+				iResBuffer = IMemory.Sizes[1] * 1024 * 1024;
+				iDraBuffer = IMemory.Sizes[2] * 1024 * 1024;
 			}
 
 			int iUsedIterations = bSaveDraws ? iSavedDraws * iSkipDraws : iSavedDraws;
@@ -453,7 +453,7 @@ namespace AlreRa.SOLLAZAProject
 		{
 			string strFile = Path.ChangeExtension(strProjectFile, strExt);
 			listFiles.Add(strFile);
-			return iBufferSize > 0 ? new StreamWriter(strFile, false, new UTF8Encoding(false), iBufferSize) : new StreamWriter(strFile);
+			return iBufferSize > 0 ? new StreamWriter(new FileStream(strFile, FileMode.Create, FileAccess.Write, FileShare.Read, iBufferSize)) : new StreamWriter(strFile);
 		}
 
 		/// <summary>A line of fields with the culture's list separator; fields that hold it or a quote are quoted.</summary>

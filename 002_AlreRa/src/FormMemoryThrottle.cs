@@ -76,7 +76,7 @@ namespace AlreRa
 			foreach(NumericUpDown num in new NumericUpDown[] { numDataFileSize, numCurBetasFileSize, numCumBetasFileSize })
 			{
 				num.Minimum = 1;
-				num.Maximum = 65536;
+				num.Maximum = 1024;
 				num.Size = new System.Drawing.Size(80, 20);
 			}
 			// 
