@@ -101,26 +101,18 @@ namespace AlreRa.Tests
 
 			Assert.Equal(new[] { "study.acd","study.cov","study.csv","study.hbu","study.sollaza" },Files(strDir));
 			Assert.StartsWith("Respondent;Fit;Attribute 1: Level 1;",File.ReadAllLines(Path.Combine(strDir,"study.csv"))[0]);
-			IUtilityFile hbu=new CoUtilityFileClass();
-			hbu.OpenRead(Path.Combine(strDir,"study.hbu"));
-			int iAtts=0,iMin=0,iMax=0,iResp=0,iDuration=0,iCount=0;
-			int[] aiHbuLevels=null,aiInteractions=null;
-			ENUM_LEGACY_FILE_ATT_CODING[] aenumCodings=null;
-			string[] astrLabels=null;
-			bool bNone=false,bFlag=false;
-			double dFit=0;
-			double[] adMerged=null,adPw=null;
-			hbu.ReadHeader(ref iAtts,ref aiHbuLevels,ref aenumCodings,ref aiInteractions,ref astrLabels,ref bNone,ref iMin,ref iMax);
+			int[] aiHbuLevels;
+			ENUM_LEGACY_FILE_ATT_CODING[] aenumCodings;
+			var listResp=StudyFiles.ReadHbu(Path.Combine(strDir,"study.hbu"),out aiHbuLevels,out aenumCodings);
 			Assert.Equal(aiLevels,aiHbuLevels);
 			Assert.Equal(ENUM_LEGACY_FILE_ATT_CODING.LE_ATT_CODING_LINEAR,aenumCodings[2]);
-			while(hbu.ReadNextRespondent(ref iResp,ref bFlag,ref dFit,ref iDuration,ref adMerged,ref adPw))
+			foreach(var resp in listResp)
 			{
-				iCount++;
+				double[] adPw=resp.Utilities;
 				Assert.True(adPw[0]<adPw[1]&&adPw[1]<adPw[2]&&adPw[3]>adPw[4]&&adPw[5]<adPw[6]&&adPw[6]<adPw[7],string.Join(" ",adPw));
-				Assert.InRange(dFit,0.5,1);
+				Assert.InRange(resp.Fit,0.5,1);
 			}
-			hbu.Close();
-			Assert.Equal(5,iCount);
+			Assert.Equal(5,listResp.Count);
 		}
 
 		[Fact]

@@ -195,22 +195,12 @@ namespace AlreRa.Tests
 
 			// logit(0.75) = ln 3 and logit(0.5) = 0: slope ln 3 / 3, intercept ln 3 / 2, spread over 2 attributes.
 			double dSlope=Math.Log(3)/3,dIntercept=Math.Log(3)/2;
-			IUtilityFile file=new CoUtilityFileClass();
-			file.OpenRead(strOutput);
-			int iAtts=0,iMinGroups=0,iMaxGroups=0,iResp=0,iDuration=0;
-			int[] aiLevels=null,aiInteractions=null;
-			ENUM_LEGACY_FILE_ATT_CODING[] aenumCodings=null;
-			string[] astrLabels=null;
-			bool bNone=false,bFlag=false;
-			double dFit=0;
-			double[] adMerged=null,adUtils=null;
-			file.ReadHeader(ref iAtts,ref aiLevels,ref aenumCodings,ref aiInteractions,ref astrLabels,ref bNone,ref iMinGroups,ref iMaxGroups);
-			Assert.True(file.ReadNextRespondent(ref iResp,ref bFlag,ref dFit,ref iDuration,ref adMerged,ref adUtils));
-			Assert.Equal(adUtils1.Select(d => Math.Round(d*dSlope+dIntercept/2,9)),adUtils.Select(d => Math.Round(d,9)));
-			Assert.True(bFlag);
-			Assert.True(file.ReadNextRespondent(ref iResp,ref bFlag,ref dFit,ref iDuration,ref adMerged,ref adUtils));
-			Assert.Equal(adUtils2,adUtils);
-			file.Close();
+			int[] aiLevels;
+			ENUM_LEGACY_FILE_ATT_CODING[] aenumCodings;
+			var listResp=StudyFiles.ReadHbu(strOutput,out aiLevels,out aenumCodings);
+			Assert.Equal(adUtils1.Select(d => Math.Round(d*dSlope+dIntercept/2,9)),listResp[0].Utilities.Select(d => Math.Round(d,9)));
+			Assert.True(listResp[0].Flag);
+			Assert.Equal(adUtils2,listResp[1].Utilities);
 
 			((IACAHBProject)project).SetDataFile(WriteData(TestFiles.NewFolder()));
 			Assert.False(project.Calibrate(strHbu,strOutput,false,null,ref strResults));
