@@ -108,12 +108,12 @@ namespace AlreRa.SOLLAZAProject
 			iLevels = astrLevelLabels.Length;
 			iParams = listParamLabels.Count;
 
-			strDataFile = Path.Combine(IProject.GetProjectPath(), IProject.GetDataFile());
+			strDataFile = IProject.GetDataFile();
 			if (bUseFilter)
 			{
 				for (int i = 0; i < IProject.GetRespondentFilterCount(); i++)
 					listFilters.Add(IProject.GetRespondentFilter(i));
-				demographics = new DemographicsFile(Path.Combine(IProject.GetProjectPath(), IProject.GetDemographicsFile()));
+				demographics = new DemographicsFile(IProject.GetDemographicsFile());
 			}
 		}
 
