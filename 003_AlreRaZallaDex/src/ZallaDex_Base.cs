@@ -33,6 +33,15 @@ namespace AlreRa.ZallaDex
 			parent.Add(this);
 		}
 
+		protected override void Dispose(bool disposing)
+		{
+			if(disposing)
+			{
+				toolTip.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+
 		public bool CanExtend(System.Object extendee)
 		{
 			// Only an exact TextBox type matches, so classes derived from TextBox are not
@@ -67,8 +76,9 @@ namespace AlreRa.ZallaDex
 			foreach(string strExt in EnsurePropertiesExist(box).Extensions)
 			{
 				// The comparison ignores case and includes the dot Path.GetExtension returns. For
-				// example, "model.DAT" yields ".DAT", which matches an entry ".dat".
-				if(strExt.ToLower()==Path.GetExtension(box.Text).ToLower())
+				// example, "model.DAT" yields ".DAT", which matches an entry ".dat". A name with
+				// characters no path may hold matches none.
+				if(box.Text.IndexOfAny(Path.GetInvalidPathChars())<0 && strExt.ToLower()==Path.GetExtension(box.Text).ToLower())
 				{
 					bHasValidExt=true;
 					break;
@@ -196,7 +206,7 @@ namespace AlreRa.ZallaDex
 			bool bHasValidExt=false;
 			foreach(string strExt in EnsurePropertiesExist(box).Extensions)
 			{
-				if(strExt.ToLower()==Path.GetExtension(box.Text).ToLower())
+				if(box.Text.IndexOfAny(Path.GetInvalidPathChars())<0 && strExt.ToLower()==Path.GetExtension(box.Text).ToLower())
 				{
 					bHasValidExt=true;
 					break;
