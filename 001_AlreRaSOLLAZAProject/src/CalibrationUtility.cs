@@ -206,6 +206,7 @@ namespace AlreRa.SOLLAZAProject
       strResults += string.Format("\nData file:     {0}", strDataFile);
       strResults += string.Format("\nOutput file:   {0}", strOutput);
 
+      IUtilityFile obj = null;
 			try
 			{
 				if (IProgress != null)
@@ -244,7 +245,7 @@ namespace AlreRa.SOLLAZAProject
         if (!bAnyCalibrationData && !bGenerateDefaultConcepts)
           throw new Exception("There is no calibration concept information in the data file.");
 
-        IUtilityFile obj = new CoUtilityFileClass();
+        obj = new CoUtilityFileClass();
         obj.CreateNew(strOutput, ENUM_LEGACY_FILE_ENCODING.LE_UTILITY_FILE_ENCODING_ASCII,
             ENUM_LEGACY_FILE_LINEFEED.LE_LINEFEEDS_DEFAULT);
         obj.WriteHeader(iNumAttributes, ref aiNumLevels, ref aenumAttCodings, ref aiInteractions,
@@ -311,6 +312,8 @@ namespace AlreRa.SOLLAZAProject
         // ERRORED
         // Dump the exception information into the results string.
         strResults = objException.Message;
+        if (obj != null)
+          obj.Close();
 
 				if (IProgress != null)
 				  IProgress.SetPosition(0, string.Empty);

@@ -25,36 +25,41 @@ namespace AlreRa.SOLLAZAProject
 		void Read()
 		{
 			StreamReader reader = new StreamReader(strFile, true);
-            // The field separator is the current culture's digit grouping separator, so the same
-            // file splits differently on machines with other regional settings.
-            string strSeparator = NumberFormatInfo.CurrentInfo.NumberGroupSeparator;
+            // The field separator and the numbers are those of the invariant culture, so the same
+            // file reads alike whatever the machine's regional settings.
+            string strSeparator = NumberFormatInfo.InvariantInfo.NumberGroupSeparator;
 
-			while (reader.Peek() != -1)
+			try
 			{
-				string strLine = reader.ReadLine().Trim();
-
-				if (strLine.Length > 0)
+				while (reader.Peek() != -1)
 				{
-					string strLine2 = strLine;
-					string[] astrParsed = strLine2.Split(strSeparator[0]);
+					string strLine = reader.ReadLine().Trim();
 
-					if (astrParsed.Length >= 2)
+					if (strLine.Length > 0)
 					{
-						int iRespondent = Convert.ToInt32(astrParsed[0]);
-						double[] adValues = new double[astrParsed.Length - 1];
+						string strLine2 = strLine;
+						string[] astrParsed = strLine2.Split(strSeparator[0]);
 
-						for (int i=0; i<adValues.Length; i++)
+						if (astrParsed.Length >= 2)
 						{
-							adValues[i] = Convert.ToDouble(astrParsed[i + 1]);
-						}
+							int iRespondent = Convert.ToInt32(astrParsed[0], CultureInfo.InvariantCulture);
+							double[] adValues = new double[astrParsed.Length - 1];
+
+							for (int i=0; i<adValues.Length; i++)
+							{
+								adValues[i] = Convert.ToDouble(astrParsed[i + 1], CultureInfo.InvariantCulture);
+							}
 					
-						// A respondent listed twice keeps only the values from its last line.
-						hashIndices[iRespondent] = adValues;
+							// A respondent listed twice keeps only the values from its last line.
+							hashIndices[iRespondent] = adValues;
+						}
 					}
 				}
 			}
-
-			reader.Close();
+			finally
+			{
+				reader.Close();
+			}
 		}
 
 		public double[]	this[int iResp]

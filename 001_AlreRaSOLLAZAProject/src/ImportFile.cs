@@ -133,23 +133,28 @@ namespace AlreRa.SOLLAZAProject
 
       IAcaFile objFileAca = new CoAcaFileClass();
       objFileAca.OpenRead(strFileName);
-
-      // Despite the name, this holds the attribute count and drives one pass per attribute.
-      int iNumLevels = objFileAca.GetNumAttributes();
-
-      for (int i = 0; i < iNumLevels; i++)
+      try
       {
-        string strName = string.Empty;
-        string[] astrAttributes = null;
-        objFileAca.GetAttribute(i, ref strName, ref astrAttributes);
+        // Despite the name, this holds the attribute count and drives one pass per attribute.
+        int iNumLevels = objFileAca.GetNumAttributes();
 
-        // The order file doesn't currently store an order so NONE will do for now.
-        Attribute oAtt = new Attribute(strName, AttributeCodingMethod.UserSpecified, AttributeRankOrder.None);
-        for (int j = 0; j < astrAttributes.Length; j++)
-          oAtt.AddLevel(new AttributeLevel(astrAttributes[j], j + 1));
-        aoAttributes.Add(oAtt);
+        for (int i = 0; i < iNumLevels; i++)
+        {
+          string strName = string.Empty;
+          string[] astrAttributes = null;
+          objFileAca.GetAttribute(i, ref strName, ref astrAttributes);
+
+          // The order file doesn't currently store an order so NONE will do for now.
+          Attribute oAtt = new Attribute(strName, AttributeCodingMethod.UserSpecified, AttributeRankOrder.None);
+          for (int j = 0; j < astrAttributes.Length; j++)
+            oAtt.AddLevel(new AttributeLevel(astrAttributes[j], j + 1));
+          aoAttributes.Add(oAtt);
+        }
       }
-      objFileAca.Close();
+      finally
+      {
+        objFileAca.Close();
+      }
     }
     #endregion
   }
@@ -195,8 +200,14 @@ namespace AlreRa.SOLLAZAProject
     {
       IOrdFile objFileOrd = new CoOrdFileClass();
       objFileOrd.OpenRead(strFileName);
-      objFileOrd.GetAttributes(ref aiAttsToConstrain);
-      objFileOrd.Close();
+      try
+      {
+        objFileOrd.GetAttributes(ref aiAttsToConstrain);
+      }
+      finally
+      {
+        objFileOrd.Close();
+      }
     }
     #endregion
   }
@@ -245,35 +256,40 @@ namespace AlreRa.SOLLAZAProject
     {
       IQalFile objFileIqa = new CoQalFileClass();
       objFileIqa.OpenRead(strFileName);
-
-      int nFilters = objFileIqa.GetNumFilters();
-      for (int i = 0; i < nFilters; i++)
+      try
       {
-        int iVariable = 0;
-        ENUM_LEGACY_FILE_FILTER_OP ecompare = ENUM_LEGACY_FILE_FILTER_OP.LE_FILTER_OP_EQUAL;
-        double dCompareValue = 0;
-
-        objFileIqa.GetFilter(i, ref iVariable, ref ecompare, ref dCompareValue);
-
-        RespondentFilter oFilter = new RespondentFilter();
-        oFilter.Variable = iVariable;
-        // An operator outside these three leaves the filter's comparator at its default value.
-        switch (ecompare)
+        int nFilters = objFileIqa.GetNumFilters();
+        for (int i = 0; i < nFilters; i++)
         {
-          case ENUM_LEGACY_FILE_FILTER_OP.LE_FILTER_OP_EQUAL:
-            oFilter.Comparator = RespondentFilterComparator.Equal;
-            break;
-          case ENUM_LEGACY_FILE_FILTER_OP.LE_FILTER_OP_GREATER:
-            oFilter.Comparator = RespondentFilterComparator.GreaterThan;
-            break;
-          case ENUM_LEGACY_FILE_FILTER_OP.LE_FILTER_OP_LESS:
-            oFilter.Comparator = RespondentFilterComparator.LessThan;
-            break;
+          int iVariable = 0;
+          ENUM_LEGACY_FILE_FILTER_OP ecompare = ENUM_LEGACY_FILE_FILTER_OP.LE_FILTER_OP_EQUAL;
+          double dCompareValue = 0;
+
+          objFileIqa.GetFilter(i, ref iVariable, ref ecompare, ref dCompareValue);
+
+          RespondentFilter oFilter = new RespondentFilter();
+          oFilter.Variable = iVariable;
+          // An operator outside these three leaves the filter's comparator at its default value.
+          switch (ecompare)
+          {
+            case ENUM_LEGACY_FILE_FILTER_OP.LE_FILTER_OP_EQUAL:
+              oFilter.Comparator = RespondentFilterComparator.Equal;
+              break;
+            case ENUM_LEGACY_FILE_FILTER_OP.LE_FILTER_OP_GREATER:
+              oFilter.Comparator = RespondentFilterComparator.GreaterThan;
+              break;
+            case ENUM_LEGACY_FILE_FILTER_OP.LE_FILTER_OP_LESS:
+              oFilter.Comparator = RespondentFilterComparator.LessThan;
+              break;
+          }
+          oFilter.CompareValue = dCompareValue;
+          oFilterList.Add(oFilter);
         }
-        oFilter.CompareValue = dCompareValue;
-        oFilterList.Add(oFilter);
       }
-      objFileIqa.Close();
+      finally
+      {
+        objFileIqa.Close();
+      }
     }
     #endregion
   }

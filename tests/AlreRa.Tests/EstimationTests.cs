@@ -120,15 +120,18 @@ namespace AlreRa.Tests
 		{
 			string strDir=TestFiles.NewFolder();
 			IACAHBProject project=Study(strDir,new double[] { -1.5,0,1.5,1,-1,-1,0,1 },100,Enumerable.Repeat(new string[0],5).ToArray());
-			string strSep=NumberFormatInfo.CurrentInfo.NumberGroupSeparator;
 			// Respondent 4 fails the filter, respondent 5 has no demographics line.
-			project.SetDemographicsFile(StudyFiles.Write(strDir,"demo.txt","1"+strSep+"1","2"+strSep+"1","3"+strSep+"1","4"+strSep+"2"));
+			project.SetDemographicsFile(StudyFiles.Write(strDir,"demo.txt","1,1","2,1.0","3,1","4,2"));
 			project.AddRespondentFilter(new RespondentFilter { Variable=1,Comparator=RespondentFilterComparator.Equal,CompareValue=1 });
 			project.SetUseRespondentFilter(true);
 			project.Save();
 
+			// The file reads alike whatever the machine's regional settings.
 			var recorder=new Recorder();
-			Assert.True(SOLLAZAProjectEstimation.EstimateProject(project.GetProjectFileName(),null,null,recorder,IntPtr.Zero,recorder,recorder,new Settings { Files=new[] { "csv" } }));
+			CultureInfo culture=CultureInfo.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture=new CultureInfo("de-DE");
+			try { Assert.True(SOLLAZAProjectEstimation.EstimateProject(project.GetProjectFileName(),null,null,recorder,IntPtr.Zero,recorder,recorder,new Settings { Files=new[] { "csv" } })); }
+			finally { System.Threading.Thread.CurrentThread.CurrentCulture=culture; }
 
 			Assert.Equal(new[] { 1,2,3 },Csv(strDir).Keys.OrderBy(i => i));
 			Assert.Contains("Respondents dropped by the filters: 2",Assert.Single(recorder.Requests));
