@@ -349,6 +349,7 @@ namespace AlreRa
 		private void checkBoxImportances_CheckedChanged(object sender, EventArgs e)
 		{
 			bIsDirty |= ((IAdvEstimationSettings)IProject).SetSetImportancesEqual(!checkBoxImportances.Checked);
+			UpdateSummary(this, EventArgs.Empty);
 			FireDirtyChanged();
 		}
 

@@ -524,6 +524,7 @@ namespace AlreRa
             f.Project = IProject;
             f.DirtyChanged += new DirtyEventHandler(SubForm_DirtyChanged);
             f.ShowDialog();
+            f.Dispose();
 
             // ShowDialog blocks until the editor closes. The counts may have changed there, so the
             // summary is rebuilt afterwards.
@@ -543,6 +544,7 @@ namespace AlreRa
             f.Project = IProject;
             f.DirtyChanged += new DirtyEventHandler(SubForm_DirtyChanged);
             f.ShowDialog();
+            f.Dispose();
 
             UpdateDataSummary(this, System.EventArgs.Empty);
         }

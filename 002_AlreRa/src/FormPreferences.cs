@@ -73,6 +73,7 @@ namespace AlreRa
         private bool COV { get { return ckCOV.Checked; } set { ckCOV.Checked = value; } }
         private bool LOG { get { return ckLOG.Checked; } set { ckLOG.Checked = value; } }
         private bool RES { get { return ckRES.Checked; } set { ckRES.Checked = value; } }
+        private bool XML { get { return ckXML.Checked; } set { ckXML.Checked = value; } }
         private MemoryManagementScheme MemScheme 
         {
             get { return ckAutoMemManagement.Checked ? MemoryManagementScheme.Automatic : MemoryManagementScheme.Manual; } 
@@ -551,6 +552,7 @@ namespace AlreRa
             COV = ao.ShouldWriteExt("COV");
             LOG = ao.ShouldWriteExt("LOG");
             RES = ao.ShouldWriteExt("RES");
+            XML = ao.ShouldWriteExt("XML");
 
             pickLocale.CurrentCulture = SOLLAZAApplication.AppSettings.CurrentCulture;
 
@@ -602,6 +604,7 @@ namespace AlreRa
             ao.SetFileOption("COV", COV);
             ao.SetFileOption("LOG", LOG);
             ao.SetFileOption("RES", RES);
+            ao.SetFileOption("XML", XML);
 
             SOLLAZAApplication.AppSettings.CurrentCulture = pickLocale.CurrentCulture;
 
@@ -659,6 +662,7 @@ namespace AlreRa
 			{
 				textBoxProjectFolder.Text = dlgFolder.SelectedPath;
 			}
+			dlgFolder.Dispose();
 		}
 
         /// <summary>
@@ -677,6 +681,7 @@ namespace AlreRa
                 iCurFileSize = form.CurBetasFileSize;
                 iCumFileSize = form.CumBetasFileSize;
             }
+            form.Dispose();
         }
 
         private void ckAutoMemManagement_CheckedChanged(object sender, EventArgs e)

@@ -1018,6 +1018,9 @@ namespace AlreRa
 			}
 			catch(Exception ex)
 			{
+				// Closing and Estimate call this themselves and handle a failed save.
+				if(sender == this)
+					throw;
 				MessageBox.Show(
 					ex.Message, 
 					ex.Source, 
@@ -1185,20 +1188,24 @@ namespace AlreRa
 			// Disables the MDI parent while Estimate runs on this thread, and re-enables it
 			// afterwards. This needs MdiParent to be non-null.
 			this.MdiParent.Enabled = false;
-         
-			AlreRa.SOLLAZAProject.SOLLAZAProject.Estimate(
-				this.IProject.GetProjectFileName(),
-				new SOLLAZAProjectLock() as ZallaDex.IRequireUnlock,
-				AlreRa.SOLLAZAApplication.LicenseInfo,
-				false,
-				new CoUtilGraphLib.UtilityGraphClass() as IUtilityGraph2,
-				this.Handle,
-				this.statusProject as IStatus,
-				this as IInterfaceRequest,
-				AlreRa.SOLLAZAApplication.AppSettings as IApplicationSettings);
-				
-			this.MdiParent.Enabled = true;
-			this.Cursor = Cursors.Default;
+			try
+			{
+				AlreRa.SOLLAZAProject.SOLLAZAProject.Estimate(
+					this.IProject.GetProjectFileName(),
+					new SOLLAZAProjectLock() as ZallaDex.IRequireUnlock,
+					AlreRa.SOLLAZAApplication.LicenseInfo,
+					false,
+					new CoUtilGraphLib.UtilityGraphClass() as IUtilityGraph2,
+					this.Handle,
+					this.statusProject as IStatus,
+					this as IInterfaceRequest,
+					AlreRa.SOLLAZAApplication.AppSettings as IApplicationSettings);
+			}
+			finally
+			{
+				this.MdiParent.Enabled = true;
+				this.Cursor = Cursors.Default;
+			}
       }
 
       private void richTextBoxNotes_TextChanged(object sender, System.EventArgs e)

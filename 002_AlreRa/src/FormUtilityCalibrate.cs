@@ -252,9 +252,9 @@ namespace AlreRa
 		private void btCalibrate_Click(object sender, System.EventArgs e)
 		{
 			string hbuFile = this.textBoxHbu.Text.Trim();
-			// Every ".hbu" in the path is replaced, not only the extension. For example
-			// "project.hbu" becomes "project_calib.hbu".
-			string outFile = hbuFile.Replace(".hbu", "_calib.hbu");
+			// Only the extension is replaced, in any case. For example "project.HBU" becomes
+			// "project_calib.hbu".
+			string outFile = System.IO.Path.ChangeExtension(hbuFile, null) + "_calib.hbu";
 
 			string strResult = string.Empty;
 

@@ -88,6 +88,9 @@ namespace AlreRa.Tests
 			Field<TextBox>(adv,"textBoxRandomSeed").Text="7";
 			Assert.Equal(500,BurnIn(project));
 			Assert.Equal(7,Seed(project));
+			var summary=Field<Label>(adv,"lblAdvancedSummary");
+			Field<CheckBox>(adv,"checkBoxImportances").Checked=false;
+			Assert.Contains("importances equal",summary.Text);
 			Assert.True(project.GetDirtyStatus());
 			Handle(form,"timerUpdate_Tick");
 			Assert.EndsWith(" *",form.Text);
@@ -100,6 +103,14 @@ namespace AlreRa.Tests
 			Assert.Equal(10000,BurnIn(project));
 			Assert.Equal("10000",Field<TextBox>(settings,"textBoxBurnInIters").Text);
 			Assert.Equal(1,Seed(project));
+			Assert.DoesNotContain("importances",summary.Text);
+
+			// Yes to saving on close, and the save fails: the form stays open with its edits.
+			File.Delete(project.GetProjectFileName());
+			Directory.CreateDirectory(project.GetProjectFileName());
+			Answering("Yes",() => Answering("OK",() => form.Close()));
+			Assert.False(form.IsDisposed);
+			Assert.True(Field<bool>(form,"bIsDirty"));
 			form.Dispose();
 		}
 
@@ -143,6 +154,7 @@ namespace AlreRa.Tests
 			Field<TextBox>(form,"textBoxProjectFolder").Text=" /data ";
 			Field<CheckBox>(form,"ckLOG").Checked=false;
 			Field<CheckBox>(form,"ckRES").Checked=true;
+			Field<CheckBox>(form,"ckXML").Checked=true;
 			Field<RadioButton>(form,"rdGraphExpAverages").Checked=true;
 			Field<ComboBox>(form,"cbStartupOption").SelectedIndex=(int)StartupOption.OpenLastProject;
 			Field<CheckBox>(form,"ckAutoMemManagement").Checked=false;
@@ -157,6 +169,7 @@ namespace AlreRa.Tests
 			Assert.Equal("/data",reloaded.ProjectFolder);
 			Assert.Equal(new[] { true,true,false,false,false,true },reloaded.Include);
 			Assert.False(reloaded.ShouldWriteExt("log"));
+			Assert.True(reloaded.ShouldWriteExt("xml"));
 			Assert.Equal(GraphData.ExponentialAverages,reloaded.GraphData);
 			Assert.Equal(StartupOption.OpenLastProject,reloaded.StartupOption);
 			Assert.Equal(MemoryManagementScheme.Manual,reloaded.MemoryScheme);
@@ -171,7 +184,7 @@ namespace AlreRa.Tests
 		public void CalibratingFromTheDialogWritesTheCalibFileAndShowsTheReport()
 		{
 			IACAHBProject project=SOLLAZAProjectFactory.CreateProject(new[] { WriteData(TestFiles.NewFolder()) },false,null);
-			string strHbu=StudyFiles.Write(project.GetProjectPath(),"study.hbu",StudyFiles.Hbu(new[] { 3,2 },new double[] { 1,0,-1,0.5,-0.5 },new double[] { 2,1,0,-1,1 }));
+			string strHbu=StudyFiles.Write(project.GetProjectPath(),"study.HBU",StudyFiles.Hbu(new[] { 3,2 },new double[] { 1,0,-1,0.5,-0.5 },new double[] { 2,1,0,-1,1 }));
 			var form=new FormUtilityCalibrate();
 			form.Project=project;
 			form.Show();
