@@ -206,7 +206,7 @@ namespace AlreRa.SOLLAZAProject
       strResults += string.Format("\nData file:     {0}", strDataFile);
       strResults += string.Format("\nOutput file:   {0}", strOutput);
 
-      IUtilityFile obj = null;
+      IUtilityFile objOutput = null;
 			try
 			{
 				if (IProgress != null)
@@ -245,10 +245,10 @@ namespace AlreRa.SOLLAZAProject
         if (!bAnyCalibrationData && !bGenerateDefaultConcepts)
           throw new Exception("There is no calibration concept information in the data file.");
 
-        obj = new CoUtilityFileClass();
-        obj.CreateNew(strOutput, ENUM_LEGACY_FILE_ENCODING.LE_UTILITY_FILE_ENCODING_ASCII,
+        objOutput = new CoUtilityFileClass();
+        objOutput.CreateNew(strOutput, ENUM_LEGACY_FILE_ENCODING.LE_UTILITY_FILE_ENCODING_ASCII,
             ENUM_LEGACY_FILE_LINEFEED.LE_LINEFEEDS_DEFAULT);
-        obj.WriteHeader(iNumAttributes, ref aiNumLevels, ref aenumAttCodings, ref aiInteractions,
+        objOutput.WriteHeader(iNumAttributes, ref aiNumLevels, ref aenumAttCodings, ref aiInteractions,
             ref astrLabels, bNoneOption, iMinGroups, iMaxGroups);
         foreach (Object o in listRespondents)
         {
@@ -297,9 +297,9 @@ namespace AlreRa.SOLLAZAProject
           }
 
           adTemp2 = objResp.MergedVariables;
-          obj.AddRespondent(objResp.RespNum, bSuccess, dAdjRSq, objResp.InterviewDuration, ref adTemp2, ref adTemp1);
+          objOutput.AddRespondent(objResp.RespNum, bSuccess, dAdjRSq, objResp.InterviewDuration, ref adTemp2, ref adTemp1);
         }
-        obj.Close();
+        objOutput.Close();
 
         strResults += string.Format(
           "\n\nPart worths have been calibrated for {0} respondents.", listRespondents.Count);
@@ -312,8 +312,8 @@ namespace AlreRa.SOLLAZAProject
         // ERRORED
         // Dump the exception information into the results string.
         strResults = objException.Message;
-        if (obj != null)
-          obj.Close();
+        if (objOutput != null)
+          objOutput.Close();
 
 				if (IProgress != null)
 				  IProgress.SetPosition(0, string.Empty);
@@ -329,8 +329,7 @@ namespace AlreRa.SOLLAZAProject
     /// </summary>
     private void ReadUtilityFile(String strHbu)
     {
-      IUtilityFile objUtility = null;
-      objUtility = new CoUtilityFileClass();
+      IUtilityFile objUtility = new CoUtilityFileClass();
 
       objUtility.OpenRead(strHbu);
       try
@@ -457,16 +456,14 @@ namespace AlreRa.SOLLAZAProject
       int iIndex = 0;
       for (int iAtt = 0; iAtt < iNumAttributes; ++iAtt)
       {
-        double dMax = adUtilities[iIndex], dMin = adUtilities[iIndex];
+        double dMin = adUtilities[iIndex], dMax = adUtilities[iIndex];
         for (int iLev = 0; iLev < aiNumLevels[iAtt]; ++iLev)
         {
-          // dMax collects the minimum and dMin the maximum, so index 0 sums the lowest part worths
-          // and index 1 the highest.
-          dMax = Math.Min(dMax, adUtilities[iIndex + iLev]);
-          dMin = Math.Max(dMin, adUtilities[iIndex + iLev]);
+          dMin = Math.Min(dMin, adUtilities[iIndex + iLev]);
+          dMax = Math.Max(dMax, adUtilities[iIndex + iLev]);
         }
-        adUtilitySums[0] += dMax;
-        adUtilitySums[1] += dMin;
+        adUtilitySums[0] += dMin;
+        adUtilitySums[1] += dMax;
         // Moves to the first level of the next attribute, matching the layout used by EncodeIndex.
         iIndex += aiNumLevels[iAtt];
       }

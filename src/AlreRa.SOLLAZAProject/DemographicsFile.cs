@@ -37,8 +37,7 @@ namespace AlreRa.SOLLAZAProject
 
 					if (strLine.Length > 0)
 					{
-						string strLine2 = strLine;
-						string[] astrParsed = strLine2.Split(strSeparator[0]);
+						string[] astrParsed = strLine.Split(strSeparator[0]);
 
 						if (astrParsed.Length >= 2)
 						{
@@ -66,9 +65,7 @@ namespace AlreRa.SOLLAZAProject
 		{
 			get
 			{
-				object objIndices = hashIndices[iResp];
-
-				return objIndices == null ? null : (double[])objIndices;
+				return (double[])hashIndices[iResp];
 			}
 		}
 	}

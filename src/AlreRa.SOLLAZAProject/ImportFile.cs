@@ -135,19 +135,18 @@ namespace AlreRa.SOLLAZAProject
       objFileAca.OpenRead(strFileName);
       try
       {
-        // Despite the name, this holds the attribute count and drives one pass per attribute.
-        int iNumLevels = objFileAca.GetNumAttributes();
+        int iNumAttributes = objFileAca.GetNumAttributes();
 
-        for (int i = 0; i < iNumLevels; i++)
+        for (int i = 0; i < iNumAttributes; i++)
         {
           string strName = string.Empty;
-          string[] astrAttributes = null;
-          objFileAca.GetAttribute(i, ref strName, ref astrAttributes);
+          string[] astrLevels = null;
+          objFileAca.GetAttribute(i, ref strName, ref astrLevels);
 
           // The order file doesn't currently store an order so NONE will do for now.
           Attribute oAtt = new Attribute(strName, AttributeCodingMethod.UserSpecified, AttributeRankOrder.None);
-          for (int j = 0; j < astrAttributes.Length; j++)
-            oAtt.AddLevel(new AttributeLevel(astrAttributes[j], j + 1));
+          for (int j = 0; j < astrLevels.Length; j++)
+            oAtt.AddLevel(new AttributeLevel(astrLevels[j], j + 1));
           aoAttributes.Add(oAtt);
         }
       }
@@ -254,18 +253,18 @@ namespace AlreRa.SOLLAZAProject
     /// </summary>
     public void Read()
     {
-      IQalFile objFileIqa = new CoQalFileClass();
-      objFileIqa.OpenRead(strFileName);
+      IQalFile objFileQal = new CoQalFileClass();
+      objFileQal.OpenRead(strFileName);
       try
       {
-        int nFilters = objFileIqa.GetNumFilters();
+        int nFilters = objFileQal.GetNumFilters();
         for (int i = 0; i < nFilters; i++)
         {
           int iVariable = 0;
           ENUM_LEGACY_FILE_FILTER_OP ecompare = ENUM_LEGACY_FILE_FILTER_OP.LE_FILTER_OP_EQUAL;
           double dCompareValue = 0;
 
-          objFileIqa.GetFilter(i, ref iVariable, ref ecompare, ref dCompareValue);
+          objFileQal.GetFilter(i, ref iVariable, ref ecompare, ref dCompareValue);
 
           RespondentFilter oFilter = new RespondentFilter();
           oFilter.Variable = iVariable;
@@ -288,7 +287,7 @@ namespace AlreRa.SOLLAZAProject
       }
       finally
       {
-        objFileIqa.Close();
+        objFileQal.Close();
       }
     }
     #endregion
