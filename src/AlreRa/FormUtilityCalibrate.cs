@@ -123,7 +123,7 @@ namespace AlreRa
 			this.textBoxHbu.Size = new System.Drawing.Size(320, 20);
 			this.textBoxHbu.TabIndex = 0;
 			this.textBoxHbu.Text = "";
-			this.textBoxHbu.TextChanged += new System.EventHandler(this.textBox_TextChanged);
+			this.textBoxHbu.TextChanged += new System.EventHandler(this.textBoxHbu_TextChanged);
 			// 
 			// btCalibrate
 			// 
@@ -208,7 +208,7 @@ namespace AlreRa
 			this.ShowInTaskbar = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.Text = "Calibrate Utilities";
-			this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.FormTieDraws_KeyUp);
+			this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.FormUtilityCalibrate_KeyUp);
 			this.groupBoxHBU.ResumeLayout(false);
 			((System.ComponentModel.ISupportInitialize)(this.sbpanelProgress)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.sbpanelText)).EndInit();
@@ -242,7 +242,7 @@ namespace AlreRa
 			}
 		}
 
-		private void textBox_TextChanged(object sender, System.EventArgs e)
+		private void textBoxHbu_TextChanged(object sender, System.EventArgs e)
 		{
 			// Begin starts disabled and is enabled only while the extender accepts the typed name
 			// as a .hbu file.
@@ -266,8 +266,7 @@ namespace AlreRa
 			{
 				// On failure strResult holds the message to show. On success it holds the report
 				// text.
-				string msg = strResult;
-				MessageBox.Show(msg, "Calibrate Utilities", MessageBoxButtons.OK, MessageBoxIcon.Information);
+				MessageBox.Show(strResult, "Calibrate Utilities", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				// The form is re-enabled only here, so the user can retry. On success the form
 				// closes instead.
 				this.Enabled = true;
@@ -287,7 +286,7 @@ namespace AlreRa
 			}
 		}
 
-        private void FormTieDraws_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
+        private void FormUtilityCalibrate_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             // KeyPreview is set, so F1 reaches the form even while a child control has focus.
             if (e.KeyCode == Keys.F1)
