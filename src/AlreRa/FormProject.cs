@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using System.Runtime.InteropServices;
 
 using SSI.Data.Conjoint;
 using SSI.Application;
@@ -12,7 +11,6 @@ using SSI.Application.Licensing;
 using SSI.Forms;
 using SSI.Forms.Controls;
 
-using CoUtilGraphLib;
 using AlreRa.ZallaDex;
 using AlreRa.SOLLAZAProject;
 
@@ -1036,7 +1034,7 @@ namespace AlreRa
 			// set up dialog
 			dlgSave.Filter = SOLLAZAProject.SOLLAZAProjectInfo.FileFilter;
 			dlgSave.AddExtension = true;
-			dlgSave.DefaultExt = "sollaza";
+			dlgSave.DefaultExt = SOLLAZAProject.SOLLAZAProjectInfo.FileExtension;
 			dlgSave.InitialDirectory = this.IProject.GetProjectPath();
 
 			dlgSave.RestoreDirectory = true;
@@ -1195,11 +1193,11 @@ namespace AlreRa
 					new SOLLAZAProjectLock() as ZallaDex.IRequireUnlock,
 					AlreRa.SOLLAZAApplication.LicenseInfo,
 					false,
-					new CoUtilGraphLib.UtilityGraphClass() as IUtilityGraph2,
+					new CoUtilGraphLib.UtilityGraphClass(),
 					this.Handle,
-					this.statusProject as IStatus,
-					this as IInterfaceRequest,
-					AlreRa.SOLLAZAApplication.AppSettings as IApplicationSettings);
+					this.statusProject,
+					this,
+					AlreRa.SOLLAZAApplication.AppSettings);
 			}
 			finally
 			{
@@ -1696,12 +1694,12 @@ namespace AlreRa
 				this.Cursor = Cursors.WaitCursor;
 				this.statusProject.SetMessage("Loading data file, please wait...");
 
-				FormFileEditor projectForm = new FormFileEditor();
-				projectForm.DataFile = textBoxDataFile.Text;
+				FormFileEditor formEditor = new FormFileEditor();
+				formEditor.DataFile = textBoxDataFile.Text;
 				// MdiParent is cast to FormMain, so this form must be hosted in a FormMain.
-				projectForm.DataFont = ((FormMain)MdiParent).GetDataEditorFont();
-				projectForm.MdiParent = this.MdiParent;
-				projectForm.Show();
+				formEditor.DataFont = ((FormMain)MdiParent).GetDataEditorFont();
+				formEditor.MdiParent = this.MdiParent;
+				formEditor.Show();
 
 				this.statusProject.RestoreDefaultMessage();
 				this.Cursor = Cursors.Default;
