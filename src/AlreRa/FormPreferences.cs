@@ -42,7 +42,7 @@ namespace AlreRa
 		private System.Windows.Forms.RadioButton rdGraphNormal;
 		private System.Windows.Forms.RadioButton rdGraphExpAverages;
         private SSI.Forms.Controls.VersionUpdateOptionView viewUpdateCheckOption;
-        private Label label1;
+        private Label lblStartupOption;
         private ComboBox cbStartupOption;
         private GroupBox groupLocale;
         private CSVCulturePicker pickLocale;
@@ -181,7 +181,7 @@ namespace AlreRa
             this.ckAutoMemManagement = new System.Windows.Forms.CheckBox();
             this.groupStartup = new System.Windows.Forms.GroupBox();
             this.viewUpdateCheckOption = new SSI.Forms.Controls.VersionUpdateOptionView();
-            this.label1 = new System.Windows.Forms.Label();
+            this.lblStartupOption = new System.Windows.Forms.Label();
             this.cbStartupOption = new System.Windows.Forms.ComboBox();
             this.groupBoxGraph = new System.Windows.Forms.GroupBox();
             this.rdGraphExpAverages = new System.Windows.Forms.RadioButton();
@@ -389,7 +389,7 @@ namespace AlreRa
             // groupStartup
             // 
             this.groupStartup.Controls.Add(this.viewUpdateCheckOption);
-            this.groupStartup.Controls.Add(this.label1);
+            this.groupStartup.Controls.Add(this.lblStartupOption);
             this.groupStartup.Controls.Add(this.cbStartupOption);
             this.groupStartup.Location = new System.Drawing.Point(8, 492);
             this.groupStartup.Name = "groupStartup";
@@ -405,14 +405,14 @@ namespace AlreRa
             this.viewUpdateCheckOption.Size = new System.Drawing.Size(281, 21);
             this.viewUpdateCheckOption.TabIndex = 2;
             // 
-            // label1
+            // lblStartupOption
             // 
-            this.label1.AutoSize = true;
-            this.label1.Location = new System.Drawing.Point(10, 16);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(128, 13);
-            this.label1.TabIndex = 0;
-            this.label1.Text = "When the software starts,";
+            this.lblStartupOption.AutoSize = true;
+            this.lblStartupOption.Location = new System.Drawing.Point(10, 16);
+            this.lblStartupOption.Name = "lblStartupOption";
+            this.lblStartupOption.Size = new System.Drawing.Size(128, 13);
+            this.lblStartupOption.TabIndex = 0;
+            this.lblStartupOption.Text = "When the software starts,";
             // 
             // cbStartupOption
             // 
@@ -542,17 +542,15 @@ namespace AlreRa
             ProjectFolder = SOLLAZAApplication.AppSettings.ProjectFolder;
             DataEditorFont = SOLLAZAApplication.AppSettings.DataEditorFont;
 
-            // AppSettings must implement IOptionalFiles. Otherwise ao is null and the next call
-            // throws.
-            var ao = SOLLAZAApplication.AppSettings as ZallaDex.IOptionalFiles;
+            ZallaDex.IOptionalFiles optionalFiles = SOLLAZAApplication.AppSettings;
 
-            HBU = ao.ShouldWriteExt("HBU");
-            CSV = ao.ShouldWriteExt("CSV");
-            HBV = ao.ShouldWriteExt("HBV");
-            COV = ao.ShouldWriteExt("COV");
-            LOG = ao.ShouldWriteExt("LOG");
-            RES = ao.ShouldWriteExt("RES");
-            XML = ao.ShouldWriteExt("XML");
+            HBU = optionalFiles.ShouldWriteExt("HBU");
+            CSV = optionalFiles.ShouldWriteExt("CSV");
+            HBV = optionalFiles.ShouldWriteExt("HBV");
+            COV = optionalFiles.ShouldWriteExt("COV");
+            LOG = optionalFiles.ShouldWriteExt("LOG");
+            RES = optionalFiles.ShouldWriteExt("RES");
+            XML = optionalFiles.ShouldWriteExt("XML");
 
             pickLocale.CurrentCulture = SOLLAZAApplication.AppSettings.CurrentCulture;
 
@@ -596,15 +594,14 @@ namespace AlreRa
 			SOLLAZAApplication.AppSettings.ProjectFolder = ProjectFolder;
 			SOLLAZAApplication.AppSettings.DataEditorFont = DataEditorFont;
 
-			// Same requirement as in Load: AppSettings must implement IOptionalFiles.
-			var ao = SOLLAZAApplication.AppSettings as ZallaDex.IOptionalFiles;
-			ao.SetFileOption("HBU", HBU);
-			ao.SetFileOption("CSV", CSV);
-            ao.SetFileOption("HBV", HBV);
-            ao.SetFileOption("COV", COV);
-            ao.SetFileOption("LOG", LOG);
-            ao.SetFileOption("RES", RES);
-            ao.SetFileOption("XML", XML);
+			ZallaDex.IOptionalFiles optionalFiles = SOLLAZAApplication.AppSettings;
+			optionalFiles.SetFileOption("HBU", HBU);
+			optionalFiles.SetFileOption("CSV", CSV);
+            optionalFiles.SetFileOption("HBV", HBV);
+            optionalFiles.SetFileOption("COV", COV);
+            optionalFiles.SetFileOption("LOG", LOG);
+            optionalFiles.SetFileOption("RES", RES);
+            optionalFiles.SetFileOption("XML", XML);
 
             SOLLAZAApplication.AppSettings.CurrentCulture = pickLocale.CurrentCulture;
 
