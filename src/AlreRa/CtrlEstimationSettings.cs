@@ -426,26 +426,26 @@ namespace AlreRa
                 // attached.
                 SetTextBoxExtenderProperties(textBoxSkipLog, iCurr, iDefault, iMin, iMax);
 
-                // bSave is reused for all three flags. Each default goes to its own field so that
+                // bCurr is reused for all three flags. Each default goes to its own field so that
                 // Restore Defaults can use it later.
-                bool bSave = false;
-                IProject.GetSaveRandomDraws(ref bSave, ref bSaveDrawsDefault);
+                bool bCurr = false;
+                IProject.GetSaveRandomDraws(ref bCurr, ref bSaveDrawsDefault);
                 // The box starts unchecked, and CheckedChanged fires only when the value actually
-                // changes. When bSave is false the designer-wired handler never runs, so the
+                // changes. When bCurr is false the designer-wired handler never runs, so the
                 // Enabled state of the skip-draws box is set explicitly below. The same applies to
                 // the two data checkboxes.
-                checkBoxSaveRandomDraws.Checked = bSave;
+                checkBoxSaveRandomDraws.Checked = bCurr;
                 checkBoxSaveRandomDraws.CheckedChanged += new EventHandler(UpdateIterationSummary);
-                textBoxSkipDraws.Enabled = bSave;
+                textBoxSkipDraws.Enabled = bCurr;
 
-                IProject.GetUseConstraints(ref bSave, ref bUseConstraintsDefault);
-                checkBoxUseConstraints.Checked = bSave;
-                btConstraints.Enabled = bSave;
+                IProject.GetUseConstraints(ref bCurr, ref bUseConstraintsDefault);
+                checkBoxUseConstraints.Checked = bCurr;
+                btConstraints.Enabled = bCurr;
                 checkBoxUseConstraints.CheckedChanged += new EventHandler(UpdateDataSummary);
 
-                IProject.GetUseRespondentFilter(ref bSave, ref bUseRespFilterDefault);
-                checkBoxRespFilters.Checked = bSave;
-                btRespFilters.Enabled = bSave;
+                IProject.GetUseRespondentFilter(ref bCurr, ref bUseRespFilterDefault);
+                checkBoxRespFilters.Checked = bCurr;
+                btRespFilters.Enabled = bCurr;
                 checkBoxRespFilters.CheckedChanged += new EventHandler(UpdateDataSummary);
 
                 // Both summaries are built once here, because attaching the handlers did not
