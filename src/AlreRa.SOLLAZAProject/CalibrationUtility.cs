@@ -27,7 +27,7 @@ namespace AlreRa.SOLLAZAProject
 	  }
     #endregion
 
-    #region Statement
+    #region Constructors
     /// <summary>
     /// Create an instance.
     /// </summary>
@@ -122,7 +122,7 @@ namespace AlreRa.SOLLAZAProject
 
     #endregion
 
-    #region Statement
+    #region Constructors
     public RespondentCalibrationInfo(int iResp, double[] adUtils)
     {
       iRespNum = iResp;
@@ -166,7 +166,7 @@ namespace AlreRa.SOLLAZAProject
     private Hashtable hashRespNumIndices = new Hashtable();
     #endregion
 
-    #region Statements
+    #region Constructors
     /// <summary>
     /// Create an instance.
     /// </summary>

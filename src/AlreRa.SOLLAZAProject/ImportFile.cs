@@ -25,7 +25,7 @@ namespace AlreRa.SOLLAZAProject
     private static readonly string[] astrRequiredExtensions = new string[] { };
     #endregion
 
-    #region Statements
+    #region Constructors
     /// <summary>
     /// Create instance.
     /// </summary>
@@ -104,7 +104,7 @@ namespace AlreRa.SOLLAZAProject
     private ArrayList aoAttributes = new ArrayList();
     #endregion
 
-    #region Statements
+    #region Constructors
     /// <summary>
     /// Create an instance.
     /// </summary>
@@ -171,7 +171,7 @@ namespace AlreRa.SOLLAZAProject
     }
     #endregion
 
-    #region Statements
+    #region Constructors
     /// <summary>
     /// Create an instance.
     /// </summary>
@@ -227,7 +227,7 @@ namespace AlreRa.SOLLAZAProject
     private RespondentFilterList oFilterList = new RespondentFilterList();
     #endregion
 
-    #region Statements
+    #region Constructors
     /// <summary>
     /// Create an instance.
     /// </summary>
@@ -309,7 +309,7 @@ namespace AlreRa.SOLLAZAProject
     protected SETFileInfo oInfo = new SETFileInfo();
     #endregion
 
-    #region Statements
+    #region Constructors
     /// <summary>
     /// Create an instance.
     /// </summary>

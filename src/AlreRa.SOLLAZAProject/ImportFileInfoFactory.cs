@@ -1,5 +1,3 @@
-using AlreRa.SOLLAZAProject;
-
 namespace AlreRa.SOLLAZAProject
 {
   /// <summary>
@@ -7,7 +5,7 @@ namespace AlreRa.SOLLAZAProject
   /// </summary>
   public sealed class ImportFileInfoFactory
   {
-    #region Statements
+    #region Constructors
     /// <summary>
     /// Empty constructor to prevent instantiation.
     /// </summary>

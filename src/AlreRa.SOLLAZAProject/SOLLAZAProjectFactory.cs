@@ -1,12 +1,11 @@
 using System;
 using SSI.Application;
-using AlreRa.SOLLAZAProject;
 
 namespace AlreRa.SOLLAZAProject
 {
   public sealed class SOLLAZAProjectFactory
   { 
-    #region Statements
+    #region Constructors
     /// <summary>
     /// Empty constructor to prevent instantiation.
     /// </summary>
